@@ -1,6 +1,7 @@
 // Does AutoCAD's part for the plug-ins named on the command line, on the stand-ins in stubs/:
-// loads them, shows the ribbon, clicks every button on the Acrobat tab, types RIBBON, hides the
-// ribbon and quits. The ribbon is WPF, so this runs on Windows with .NET Framework 4.8.
+// loads them, shows the ribbon, clicks every button on the Acrobat tab, opens a second drawing and
+// types RIBBON there, hides the ribbon and quits. The ribbon is WPF, so this runs on Windows with
+// .NET Framework 4.8.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -46,8 +47,12 @@ namespace Example
                 }
             }
 
+            // A drawing opened after load; the ribbon is closed there and RIBBON reopens it without
+            // the Acrobat tab, which each plug-in then builds again.
+            Application.DocumentManager.Add("acad.dwt");
+            ribbon.Tabs.Clear();
             Application.DocumentManager.MdiActiveDocument.SendStringToExecute("RIBBON ", true, false, false);
-            Print(ribbon, "Ribbon after RIBBON:");
+            Print(ribbon, "Ribbon after RIBBON in a second drawing:");
 
             ribbon.IsVisible = false;
             Application.SetSystemVariable("WSCURRENT", "Drafting & Annotation");

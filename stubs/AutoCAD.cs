@@ -77,10 +77,33 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public static Autodesk.AutoCAD.Windows.Window MainWindow => Core.Application.MainWindow;
     }
 
-    public class DocumentCollection
+    public class DocumentCollection : IEnumerable<Document>
     {
-        /// <summary>One drawing is open from the start.</summary>
-        public Document MdiActiveDocument { get; } = new Document();
+        private readonly List<Document> documents = new List<Document> { new Document() };
+
+        public event DocumentCollectionEventHandler DocumentCreated;
+
+        /// <summary>One drawing is open from the start; the last one opened is active.</summary>
+        public Document MdiActiveDocument => documents[documents.Count - 1];
+
+        /// <summary>Opens a new drawing and makes it the active one.</summary>
+        public Document Add(string templateFileName)
+        {
+            documents.Add(new Document());
+            DocumentCreated?.Invoke(this, new DocumentCollectionEventArgs(MdiActiveDocument));
+            return MdiActiveDocument;
+        }
+
+        public IEnumerator<Document> GetEnumerator() => documents.GetEnumerator();
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public delegate void DocumentCollectionEventHandler(object sender, DocumentCollectionEventArgs e);
+
+    public class DocumentCollectionEventArgs : EventArgs
+    {
+        public DocumentCollectionEventArgs(Document document) { Document = document; }
+        public Document Document { get; }
     }
 
     public class Document

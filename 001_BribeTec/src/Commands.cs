@@ -166,8 +166,12 @@ namespace BribeTec
 
                 acApp.BeginQuit += new EventHandler(BribeTecBeginQuit);
                 acApp.SystemVariableChanged += new SystemVariableChangedEventHandler(AutoCAD_SystemVariableChanged);
-                // Attaches only to the document that is active when the application loads.
-                acApp.DocumentManager.MdiActiveDocument.CommandEnded += new CommandEventHandler(MdiActiveDocument_CommandEnded);
+                // Attaches to every drawing, those open when the application loads and those opened later.
+                acApp.DocumentManager.DocumentCreated += (sender, e) => e.Document.CommandEnded += new CommandEventHandler(MdiActiveDocument_CommandEnded);
+                foreach (acDoc document in acApp.DocumentManager)
+                {
+                    document.CommandEnded += new CommandEventHandler(MdiActiveDocument_CommandEnded);
+                }
 
                 // Stays null until CreateRibbon runs; BribeTecBeginQuit checks for that.
                 ribbonControl = null;

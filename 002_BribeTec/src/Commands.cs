@@ -130,10 +130,12 @@ namespace BribeTec
 
 				// Hook to AutoCAD event
 				Application.SystemVariableChanged += AutoCAD_SystemVariableChanged;
-				// This hook goes only on the document active at load time, and it comes after the
-				// other two hooks so that they stay attached when no document is open and this
-				// line throws.
-				Application.DocumentManager.MdiActiveDocument.CommandEnded += MdiActiveDocument_CommandEnded;
+				// Hook to the command event of each drawing, those open now and those opened later
+				Application.DocumentManager.DocumentCreated += (sender, e) => e.Document.CommandEnded += MdiActiveDocument_CommandEnded;
+				foreach (Document document in Application.DocumentManager)
+				{
+					document.CommandEnded += MdiActiveDocument_CommandEnded;
+				}
 			}
 			catch
 			{
