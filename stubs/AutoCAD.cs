@@ -1,6 +1,6 @@
 // Stand-in for AutoCAD's .NET API, the host program that loads the two plug-ins. It is not
 // AutoCAD: it holds only the members that the plug-ins call, and the few that the example
-// calls to do AutoCAD's part (show the ribbon, switch workspace, run a command, quit).
+// calls to do AutoCAD's part (open a drawing, show the ribbon, switch workspace, run a command, quit).
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
