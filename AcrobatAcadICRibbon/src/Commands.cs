@@ -214,7 +214,7 @@ namespace BribeTec
             {
                 // Switching workspace can rebuild the ribbon without the Acrobat tab, so the panel
                 // is re-created.
-                if (e.Name.ToUpper()== ("WSCURRENT"))
+                if (e.Name.ToUpper() == "WSCURRENT")
                 {
                     CreateRibbon();
                 }
@@ -227,7 +227,7 @@ namespace BribeTec
             {
                 // GlobalCommandName is the untranslated command name, so this check also holds in
                 // localized AutoCAD.
-                if (e.GlobalCommandName.ToUpper() == ("RIBBON"))
+                if (e.GlobalCommandName.ToUpper() == "RIBBON")
                 {
                     CreateRibbon();
                 }
@@ -369,7 +369,7 @@ namespace BribeTec
                 // An existing panel must hold a RibbonRowPanel as its first item; otherwise the
                 // cast yields null and the Add below throws.
                 srcAcrobat = panelAcrobat.Source;
-                (((srcAcrobat.Items[0] as RibbonRowPanel)).Items).Add(commentsDropdownButton);
+                (srcAcrobat.Items[0] as RibbonRowPanel).Items.Add(commentsDropdownButton);
             }
             else
             {

@@ -107,7 +107,7 @@ namespace BribeTec
 			// Registering this instance as the ribbon's command handler is what sends clicks on
 			// ribbon items that lack a handler of their own to Execute below, so this must run
 			// before any Acrobat button is clicked.
-			ComponentManager.CommandHandler = this as ICommand;
+			ComponentManager.CommandHandler = this;
 		}
 
 
@@ -399,7 +399,7 @@ namespace BribeTec
 				reviewPanelSourceToAddReview = reviewPanel.Source;
 
 				// Insert the new Review button as first one in the review panel
-				RibbonRowPanel reviewRowPanel = ((reviewPanelSourceToAddReview.Items[0]) as RibbonRowPanel);
+				RibbonRowPanel reviewRowPanel = reviewPanelSourceToAddReview.Items[0] as RibbonRowPanel;
 
 				reviewRowPanel.Items.Insert(0, CreateReviewRibbonButton);
 			}
