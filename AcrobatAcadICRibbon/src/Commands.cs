@@ -167,10 +167,10 @@ namespace BribeTec
                 acApp.BeginQuit += new EventHandler(BribeTecBeginQuit);
                 acApp.SystemVariableChanged += new SystemVariableChangedEventHandler(AutoCAD_SystemVariableChanged);
                 // Attaches to every drawing, those open when the application loads and those opened later.
-                acApp.DocumentManager.DocumentCreated += (sender, e) => e.Document.CommandEnded += new CommandEventHandler(MdiActiveDocument_CommandEnded);
+                acApp.DocumentManager.DocumentCreated += (sender, e) => e.Document.CommandEnded += new CommandEventHandler(Document_CommandEnded);
                 foreach (acDoc document in acApp.DocumentManager)
                 {
-                    document.CommandEnded += new CommandEventHandler(MdiActiveDocument_CommandEnded);
+                    document.CommandEnded += new CommandEventHandler(Document_CommandEnded);
                 }
 
                 // Stays null until CreateRibbon runs; BribeTecBeginQuit checks for that.
@@ -221,7 +221,7 @@ namespace BribeTec
             }
         }
 
-        private void MdiActiveDocument_CommandEnded(object sender, CommandEventArgs e)
+        private void Document_CommandEnded(object sender, CommandEventArgs e)
         {
             if (e != null)
             {

@@ -28,7 +28,7 @@ namespace BribeTec
 		/// <summary>
 		/// Identifier for Create PDF ribbon panel
 		/// </summary>
-		private const string creadpdfPanelId = "CreatePDFPanel";
+		private const string createpdfPanelId = "CreatePDFPanel";
 		
 		/// <summary>
 		/// Identifier for Review And Comment ribbon panel
@@ -131,10 +131,10 @@ namespace BribeTec
 				// Hook to AutoCAD event
 				Application.SystemVariableChanged += AutoCAD_SystemVariableChanged;
 				// Hook to the command event of each drawing, those open now and those opened later
-				Application.DocumentManager.DocumentCreated += (sender, e) => e.Document.CommandEnded += MdiActiveDocument_CommandEnded;
+				Application.DocumentManager.DocumentCreated += (sender, e) => e.Document.CommandEnded += Document_CommandEnded;
 				foreach (Document document in Application.DocumentManager)
 				{
-					document.CommandEnded += MdiActiveDocument_CommandEnded;
+					document.CommandEnded += Document_CommandEnded;
 				}
 			}
 			catch
@@ -172,7 +172,7 @@ namespace BribeTec
 							// Building only when the tab or its Create PDF panel is missing keeps
 							// repeated workspace switches from stacking duplicate panels. A tab
 							// that exists without that panel is completed rather than replaced.
-							if (tabAcrobat == null || tabAcrobat.FindPanel(creadpdfPanelId) == null)
+							if (tabAcrobat == null || tabAcrobat.FindPanel(createpdfPanelId) == null)
 							{
 								// Create Acrobat tab
 								BribeTecCreate(tabAcrobat);
@@ -196,7 +196,7 @@ namespace BribeTec
 		/// </summary>
 		/// <param name="sender">The object calling this method.</param>
 		/// <param name="e">Information about command that ended.</param>
-		private void MdiActiveDocument_CommandEnded(object sender, CommandEventArgs e)
+		private void Document_CommandEnded(object sender, CommandEventArgs e)
 		{
 			try
 			{
@@ -210,7 +210,7 @@ namespace BribeTec
 					{
 						// Activate Acrobat tab
 						RibbonTab tabAcrobat = ribbonControl.FindTab("Acrobat");
-						if (tabAcrobat == null || tabAcrobat.FindPanel(creadpdfPanelId) == null)
+						if (tabAcrobat == null || tabAcrobat.FindPanel(createpdfPanelId) == null)
 						{
 							// Create Acrobat tab
 							BribeTecCreate(tabAcrobat);
@@ -365,7 +365,7 @@ namespace BribeTec
 			createPDFRowPanel.Items.Add(CreatePDFAndEMailRibbonButton);
 			createPDFRowPanel.Items.Add(ConversionSettingsRibbonButton);
 			RibbonPanelSource createPDFPanelSource = new RibbonPanelSource();
-			createPDFPanelSource.Id = creadpdfPanelId;
+			createPDFPanelSource.Id = createpdfPanelId;
 			createPDFPanelSource.Title = strings.Get(PDFMakerStringID.ID_CREATEPDF_NIB);
 			createPDFPanelSource.Items.Add(createPDFRowPanel);
 			RibbonPanel createPDFPanel = new RibbonPanel();
